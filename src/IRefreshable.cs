@@ -1,0 +1,7 @@
+public interface IRefreshable
+{
+    /// <summary>
+    /// Updates the shown state.
+    /// </summary>
+    void Refresh();
+}
