@@ -29,4 +29,12 @@ public static class GlobalHandler
 	{
 		return item.locked && PrefManager.IsLocked(item.id);
 	}
+
+	/// <summary>
+	/// The names from the root down, "a/b/c".
+	/// </summary>
+	public static string GetFullPath(this Transform transform)
+	{
+		return transform.parent == null ? transform.name : transform.parent.GetFullPath() + "/" + transform.name;
+	}
 }

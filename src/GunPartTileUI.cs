@@ -27,7 +27,7 @@ public class GunPartTileUI : MonoBehaviour, IInitUI<GunPartTile>, IPageTile, IRe
 
 	void Awake()
 	{
-		
+		button.onClick.AddListener(OnButtonClicked);
 	}
 
 	public void Init(GunPartTile t, Action clicked = null) 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
 using UnityEngine.UI;
-using UnionAssets.FLE;
 
 /// <summary>
 /// Runs the timed magazine swap: out, tilt, in, refill, with optional button feedback configured in
