@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
@@ -168,6 +169,11 @@ namespace UnityEngine.SceneManagement
         public Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
         public string name { get; }
         public int buildIndex { get; }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            return Engine.AllObjects().Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray();
+        }
     }
 
     public static class SceneManager
