@@ -111,7 +111,8 @@ public static class Host
             Engine.Frame();
             Engine.Run(seconds);
             Pointer(trigger, EventTriggerType.PointerUp);
-            Click(button);
+            if (button != null && button.interactable)
+                Click(button);
         }
         else if (button != null)
         {

@@ -83,7 +83,7 @@ public class MenuScript : MonoBehaviour
         // below skips it.
         if (shot.isRevolver != true && shot.isShotgun != true && GameObject.FindGameObjectWithTag("magazin") != null)
         {
-            relaod = GameObject.FindGameObjectWithTag("magazin").GetComponent<Reload>();
+            relaod = partsGm.GetComponent<Reload>();
         }
 
         if (GameObject.FindGameObjectWithTag("slider") != null)

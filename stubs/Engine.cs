@@ -219,15 +219,13 @@ namespace UnityEngine
         static void Forget(Object o)
         {
             o.destroyed = true;
-            GameObject g = o as GameObject;
-            if (g != null)
-                foreach (Component c in g.components)
+            if (o is GameObject)
+                foreach (Component c in ((GameObject)o).components)
                     Forget(c);
-            MonoBehaviour b = o as MonoBehaviour;
-            if (b != null)
+            if (o is MonoBehaviour)
             {
-                StopCoroutines(b);
-                behaviours.Remove(b);
+                StopCoroutines((MonoBehaviour)o);
+                behaviours.Remove((MonoBehaviour)o);
             }
         }
 
