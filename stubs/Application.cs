@@ -36,12 +36,12 @@ namespace UnityEngine
         public static int frameCount { get { return Engine.frameCount; } }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
         internal static Vector3 position;
-        internal static bool down, up, held;
+        internal static bool down, up;
         internal static KeyCode keyDown, keyUp;
 
         public static Vector3 mousePosition { get { return position; } }
@@ -50,7 +50,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetKeyDown(KeyCode key) { return keyDown == key; }
         public static bool GetKeyUp(KeyCode key) { return keyUp == key; }
 
@@ -63,7 +62,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             EndFrame();
-            held = false;
             position = Vector3.zero;
         }
     }

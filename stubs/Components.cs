@@ -78,7 +78,6 @@ namespace UnityEngine
     {
         public Transform transform { get { return collider == null ? null : collider.transform; } }
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public struct RaycastHit2D
@@ -103,7 +102,7 @@ namespace UnityEngine
                     && centre.z + Math.Abs(half.z) >= ray.origin.z && d <= maxDistance && d < best)
                 {
                     best = d;
-                    hit = new RaycastHit { collider = c, distance = d };
+                    hit = new RaycastHit { collider = c };
                 }
             }
             return hit.collider != null;

@@ -106,14 +106,13 @@ namespace UnityEngine
         public static void Press(Vector2 screenPoint)
         {
             Input.position = screenPoint;
-            Input.down = Input.held = true;
+            Input.down = true;
         }
 
         public static void Move(Vector2 screenPoint) { Input.position = screenPoint; }
 
         public static void Release()
         {
-            Input.held = false;
             Input.up = true;
         }
 

@@ -23,7 +23,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 
         public void Invoke()
         {
@@ -45,7 +44,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -209,7 +207,7 @@ namespace UnityEngine.UI
 
     public class LayoutElement : Behaviour
     {
-        public float preferredWidth = -1, preferredHeight = -1;
+        public float preferredWidth = -1;
     }
 
     public class HorizontalLayoutGroup : Behaviour
