@@ -8,8 +8,6 @@ public class BuildTests : GameTest
 {
     static BuildController build { get { return BuildController.instance; } }
 
-    const string Fired = "[sound] sounds/fire: play one shot";
-
     /// <summary>Whether the tile shows its lock icon, its second child.</summary>
     static bool Locked(string tile) { return Host.Find(tile).transform.GetChild(1).gameObject.activeSelf; }
 

@@ -12,6 +12,8 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    protected const string Fired = "[sound] sounds/fire: play one shot";
+
     protected readonly string data = Path.Combine(Path.GetTempPath(), "gun-test-" + Guid.NewGuid().ToString("N"));
     readonly StringBuilder output = new StringBuilder();
     readonly TextWriter console = Console.Out;

@@ -10,8 +10,6 @@ public class GunTests : GameTest
 {
     static Shot shot { get { return Shot.instance; } }
 
-    const string Fired = "[sound] sounds/fire: play one shot";
-
     static void Touch(Transform target, bool press)
     {
         if (press)
