@@ -39,8 +39,6 @@ namespace UnityEngine
                 .SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c));
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original, null); }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Copy(original, parent); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -255,7 +253,7 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } }
     }
 
     public class RectTransform : Transform
