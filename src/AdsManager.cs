@@ -145,6 +145,7 @@ public class AdsManager : MonoBehaviour
         if(instance.rewardedVideo.isAdLoaded())
         {
             instance.callBack = OnResult;
+            instance.callBackMainActivity = null;
             instance.rewardedVideo.showAd();
         }
         else
@@ -155,8 +156,8 @@ public class AdsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Both callbacks stay set after firing, so a later video end calls them again unless a new
-    /// show replaces them.
+    /// Each show sets its own callback and clears the other one, so a video end calls only the
+    /// callback of the show that started it.
     /// </summary>
     void onVideoEnded(appnext.Video ad)
     {
@@ -176,6 +177,7 @@ public class AdsManager : MonoBehaviour
 		if(instance.rewardedVideo.isAdLoaded())
         {
             instance.callBackMainActivity = OnResultz;
+            instance.callBack = null;
             instance.rewardedVideo.showAd();
         }
         else

@@ -102,11 +102,11 @@ public class DataManager : MonoBehaviour
             for (int i = 0; i < keyValueArray.Count; i++)
             {
 				KeyValue keyValue = JsonUtility.FromJson<KeyValue>(keyValueArray[i]);
-                // A line that is not valid JSON stops loading all later lines and files, and their
-                // keys then read as missing.
+                // A line that is not valid JSON is skipped; it stays in the list, so the line numbers
+                // of the later lines still match their file.
                 if(keyValue == null)
 				{
-					return;
+					continue;
 				}
 				
                 if (!keyValueDict.ContainsKey(keyValue.key))
@@ -145,8 +145,8 @@ public class DataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the in-memory copy changes here; the file still holds the line until its file is next
-    /// rewritten. The line numbers after the removed line are shifted down to stay aligned.
+    /// The line is removed and its file rewritten. The line numbers after the removed line are
+    /// shifted down to stay aligned.
     /// </summary>
     public static void DeleteKey(string key)
     {
@@ -160,7 +160,12 @@ public class DataManager : MonoBehaviour
         for (int i = keyValue.lineNo; i < list.Count; i++)
         {
             var _key = JsonUtility.FromJson<KeyValue>(list[i]);
-            dict[_key.key].lineNo--;
+            if (_key != null)
+                dict[_key.key].lineNo--;
+        }
+        lock ( lockObj )
+        {
+        File.WriteAllLines(keyValue.filePath, list.ToArray());
         }
     }
 
@@ -200,7 +205,7 @@ public class DataManager : MonoBehaviour
     {
         // Deletes every file in persistentDataPath, not just the store's own files, and then
         // reloads.
-        var allPaths = new List<string>(Directory.GetFiles(folderPath));
+        var allPaths = new List<string>(Directory.GetFiles(Application.persistentDataPath));
         for (int i = 0; i < allPaths.Count; i++)
         {
             File.Delete(allPaths[i]);
@@ -268,6 +273,7 @@ public class DataManager : MonoBehaviour
             keyStringsForFileDict.Add(newFilePath, new List<string>());
             // The new path is recorded before writing, so Init finds the file on the next launch.
             PlayerPrefs.SetString(filePathKey, JsonUtility.ToJson(new FilePaths(new List<string>(keyStringsForFileDict.Keys))));
+            PlayerPrefs.Save();
             // begin write;
             KeyValueWithDetails keyValueDet1 = new KeyValueWithDetails(0, newFilePath, keyValue);
             keyValueDict.Add(keyValue.key, keyValueDet1);

@@ -79,6 +79,7 @@ public class KunMove : MonoBehaviour {
         sceneName = SceneManager.GetActiveScene().name;
         shot = GameObject.Find(sceneName + " parts").GetComponent<Shot>();
         setttings.kunAnimator = GetComponent<Animator>();
+        dugme = gameObject;
 		rotateFrom = Quaternion.Euler (new Vector3(0,0,0));
         // Places startPos to the left of the current position by animationValue.
         startPos = new Vector3(transform.localPosition.x - setttings.animationValue, transform.localPosition.y, transform.localPosition.z);
@@ -89,19 +90,19 @@ public class KunMove : MonoBehaviour {
 			rotation.EndRot = Quaternion.Euler (new Vector3(0,0,rotation.endRotZ));
 		}
 
-		// Parts marked isOn1 take one step at start, so they begin in their second state.
-		if (isOn1) {
-			currentPosRotate = 0;
-			currentPosMove = 0;
-			ObjectOne ();
-		}
-
         repertir = GameObject.Find(sceneName + " parts").GetComponent<Repertir>();
         kundakOpenAudio = GameObject.Find("sounds/kundak open").GetComponent<AudioSource>();
         kundakCloseAudio = GameObject.Find("sounds/kundak close").GetComponent<AudioSource>();
 
         lastModeOfFire = shot.modeOfFire;
         mhorizontalLimit = repertir.horizontalLimitSet;
+
+		// Parts marked isOn1 take one step at start, so they begin in their second state.
+		if (isOn1) {
+			currentPosRotate = 0;
+			currentPosMove = 0;
+			ObjectOne ();
+		}
     }
 	
 	void Update () {
@@ -203,8 +204,6 @@ public class KunMove : MonoBehaviour {
 		}
 
 		if (setttings.translate) {
-			// dugme is never assigned in this class, so the translate option depends on a value
-			// set elsewhere.
 			StartCoroutine (Translate (dugme.transform, setttings.startPosT, setttings.EndPosT, 0.1f));
 			yield return new WaitForSeconds (0.2f);
 

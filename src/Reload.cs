@@ -105,7 +105,7 @@ public class Reload : MonoBehaviour {
         // startPos and EndPos are computed here but not read by the reload sequence.
         startPos = new Vector3(magazineGm.transform.localPosition.x - setttings.animationValue, magazineGm.transform.localPosition.y, magazineGm.transform.localPosition.z);
         EndPos = magazineGm.transform.localPosition;
-        setttings.onOffValue = false;
+        setttings.onOffValue = true;
 
        
         isReloading = false;
@@ -203,8 +203,8 @@ public class Reload : MonoBehaviour {
 
         if (setttings.scale)
         {
-            // onOffValue is reset to false in Start, so the first call resets scale to 1 and the
-            // second applies scaleValue.
+            // onOffValue is set to true in Start, so the first call applies scaleValue and the
+            // second resets scale to 1.
             if (setttings.onOffValue)
             {
                 setttings.gm.transform.localScale = new Vector3(setttings.scaleValue, setttings.scaleValue, 1);              

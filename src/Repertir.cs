@@ -108,11 +108,11 @@ public class Repertir : MonoBehaviour
     }
     void Start()
     {
+        sceneName = SceneManager.GetActiveScene().name;
+        partsGm = GameObject.Find(sceneName + " parts");
+        shot = partsGm.GetComponent<Shot>();
         if (!noUse)
         {
-            sceneName = SceneManager.GetActiveScene().name;
-
-            partsGm = GameObject.Find(sceneName + " parts");
             magazineGm = GameObject.FindGameObjectWithTag("magazin");
             
             sliderGm = GameObject.FindGameObjectWithTag("slider");
@@ -125,7 +125,6 @@ public class Repertir : MonoBehaviour
             repPull = GameObject.Find("sounds/rep pull").GetComponent<AudioSource>();
             ejectShellSound = GameObject.Find("sounds/shell 1").GetComponent<AudioSource>();
             repRealease = GameObject.Find("sounds/rep release").GetComponent<AudioSource>();
-            shot = partsGm.GetComponent<Shot>();
             bullet = GameObject.FindGameObjectWithTag("bullet");
             ejectBullet = GameObject.FindGameObjectWithTag("eject bullet").GetComponent<ParticleSystem>();
             ejectShell = GameObject.FindGameObjectWithTag("eject shell").GetComponent<ParticleSystem>();
@@ -204,17 +203,19 @@ public class Repertir : MonoBehaviour
             }
         }
 
-        // This line is outside the noUse check, so shot must still be set when noUse is true or it
-        // fails on a null reference.
         isShotgun = shot.isShotgun;
     }
 
     /// <summary>
-    /// Input is ignored while building, an item panel or the menu is open.
+    /// Input is ignored for a noUse component and while building, an item panel or the menu is open.
     /// </summary>
     void Update()
     {
-        
+        if (noUse)
+        {
+            return;
+        }
+
         if (BuildController.instance.isBuilding)
         {
             return;
@@ -583,7 +584,7 @@ public class Repertir : MonoBehaviour
 
     public void OnValueChangeed()
     {
-        if (noUse)
+        if (!noUse && shot != null)
         {
             // Particle speed is the inverse of the slider value, so a value of 2 plays at half
             // speed.

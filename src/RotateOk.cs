@@ -77,11 +77,11 @@ public class RotateOk : MonoBehaviour
                 {
                     if (isRotateType)
                     {
-                        StartCoroutine(RotateObject(triggerGm.transform, triggerGm.gameObject.transform.rotation, rotateTo, 0.07f));
+                        StartCoroutine(RotateObject(triggerGm.transform, triggerGm.gameObject.transform.localRotation, rotateTo, 0.07f));
 
                         if (hasSecondTrigger)
                         {
-                            StartCoroutine(RotateObject(secondTrigger.transform, secondTrigger.gameObject.transform.rotation, rotateToSecTr, 0.07f));
+                            StartCoroutine(RotateObject(secondTrigger.transform, secondTrigger.gameObject.transform.localRotation, rotateToSecTr, 0.07f));
                         }
                     }
                     else { StartCoroutine(okTranslate(triggerGm.transform, EndPos, startPos, 0.05f)); }
@@ -103,12 +103,12 @@ public class RotateOk : MonoBehaviour
     {
         if (isRotateType)
         {
-            rotateFrom = triggerGm.transform.rotation;
+            rotateFrom = triggerGm.transform.localRotation;
             StartCoroutine(RotateObject(triggerGm.transform, rotateFrom, Quaternion.identity, 0.1f));
 
             if (hasSecondTrigger)
             {
-                StartCoroutine(RotateObject(secondTrigger.transform, secondTrigger.transform.rotation, Quaternion.identity, 0.1f));
+                StartCoroutine(RotateObject(secondTrigger.transform, secondTrigger.transform.localRotation, Quaternion.identity, 0.1f));
             }
         }
         else { StartCoroutine(okTranslate(triggerGm.transform, startPos,EndPos, 0.1f)); }

@@ -75,7 +75,7 @@ public class SetUpButtonsCS : MonoBehaviour
         {
             buttonReload.onClick.AddListener(reload.magazineClick);
         }
-        else if ((!shot.isRevolver) && (GameObject.Find("shotgun ammo") != null))
+        else if (shot != null && (!shot.isRevolver) && (GameObject.Find("shotgun ammo") != null))
         {
             ShotgunAmmo s = GameObject.Find("shotgun ammo").GetComponent<ShotgunAmmo>();
             buttonReload.onClick.AddListener(s.TestAnimClone);

@@ -183,7 +183,7 @@ public class Shot : MonoBehaviour
     bool
         isSlowed;
     float
-        kEraseAccelerationThreshold = 1f;
+        kEraseAccelerationThreshold = 2f;
     /// <summary>
     /// The interstitial shows on emptying when counterAd &gt;= adInt. With adInt 2 the counter goes
     /// 1→2 (no ad), then 2→ad, reset to 0, ++→1. So an ad shows on every second emptying.

@@ -85,7 +85,7 @@ namespace UnityEngine
             store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file)) : new Store();
         }
 
-        static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(store)); }
+        public static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(store)); }
 
         static T Get<T>(Dictionary<string, T> values, string key, T defaultValue)
         {

@@ -111,6 +111,10 @@ public class BuildTests : GameTest
         Assert.Contains("[ad] rewardedvideo rewarded-unlock shown", unlock);
         Assert.Contains("[social] toast \"Item Successfully Unlocked\"", unlock);
         Assert.Contains("[active] Barrel Tile(Clone)/Lock: hidden", unlock);
+        bool watched = false;
+        AdsManager.ShowVideoAdsMainActivity("menu", ok => watched = ok);
+        Assert.True(watched);
+        Assert.Equal(1, Count(output.ToString(), "Item Successfully Unlocked"));
         Run("tap Build Button", "tap Finish Button", "wait 1.5");
         Assert.Equal(6f, Camera.main.orthographicSize, 3);
 

@@ -15,7 +15,7 @@ public abstract class GameTest : IDisposable
     protected const string Fired = "[sound] sounds/fire: play one shot";
 
     protected readonly string data = Path.Combine(Path.GetTempPath(), "gun-test-" + Guid.NewGuid().ToString("N"));
-    readonly StringBuilder output = new StringBuilder();
+    protected readonly StringBuilder output = new StringBuilder();
     readonly TextWriter console = Console.Out;
 
     protected GameTest()

@@ -235,6 +235,7 @@ public class GunTests : GameTest
         Assert.InRange(Count(shots, Fired + " at pitch 0.5"), 2, 4);
         Assert.DoesNotContain("smoke: play", shots);
         Assert.Contains("[android] com.unity3d.player.UnityPlayer.currentActivity.Vibrate(50)", shots);
+        Assert.Contains("[particles] pivot/eject bullet: play at speed 0.5", Run("drag slider -3 0", "wait 1"));
         Assert.Equal(30, shot.countt);
 
         Run("tap Back Button", "wait 1");

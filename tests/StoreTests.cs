@@ -36,10 +36,14 @@ public class StoreTests : GameTest
         Restart();
         Assert.False(DataManager.HasKey("a"));
         Assert.Equal(6, DataManager.GetInt("b"));
+
+        DataManager.DeleteKey("b");
+        Restart();
+        Assert.False(DataManager.HasKey("b"));
     }
 
     [Fact]
-    public void A_line_that_is_not_JSON_stops_the_loading_of_the_lines_after_it()
+    public void A_line_that_is_not_JSON_is_skipped_and_the_lines_after_it_load_and_shift()
     {
         DataManager.SetInt("a", 1);
         DataManager.SetInt("b", 2);
@@ -51,7 +55,13 @@ public class StoreTests : GameTest
 
         Restart();
         Assert.Equal(1, DataManager.GetInt("a"));
-        Assert.False(DataManager.HasKey("c"));
+        Assert.Equal(3, DataManager.GetInt("c"));
+
+        DataManager.DeleteKey("a");
+        DataManager.SetInt("c", 4);
+        Restart();
+        Assert.False(DataManager.HasKey("a"));
+        Assert.Equal(4, DataManager.GetInt("c"));
     }
 
     [Fact]
