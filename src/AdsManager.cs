@@ -27,7 +27,7 @@ public class AdsManager : MonoBehaviour
 
     private Interstitial interstitial;
 
-    public bool inilized { get; private set;}
+    public bool initialized { get; private set;}
 
     bool isInit = false;
 
@@ -64,10 +64,10 @@ public class AdsManager : MonoBehaviour
     {
 		// Guards against a second Init, which would add the video delegates twice and fire each
 		// callback twice.
-		if(inilized)
+		if(initialized)
 			return;
 		
-		inilized = true;
+		initialized = true;
         rewardedVideo = new appnext.RewardedVideo(rewardedId);
         rewardedVideo.setShowClose(true);
         rewardedVideo.onVideoEndedDelegate += onVideoEnded;
@@ -172,19 +172,19 @@ public class AdsManager : MonoBehaviour
     }
 
 
-	public static void ShowVideoAdsMainActivity(string name, Action<bool> OnResultz = null)
+	public static void ShowVideoAdsMainActivity(string name, Action<bool> OnResult = null)
 	{
 		if(instance.rewardedVideo.isAdLoaded())
         {
-            instance.callBackMainActivity = OnResultz;
+            instance.callBackMainActivity = OnResult;
             instance.callBack = null;
             instance.rewardedVideo.showAd();
         }
         else
         {
 			
-            if (OnResultz != null)
-                OnResultz(false);
+            if (OnResult != null)
+                OnResult(false);
         }
 	}
 

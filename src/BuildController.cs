@@ -22,7 +22,7 @@ public class BuildController : MonoBehaviour
 
 	bool isShowingExtraButton = false;
 
-	GameObject lastExtraButon;
+	GameObject lastExtraButton;
 
 	[SerializeField] SaveAndRestore gunSaveAndRestore;
 
@@ -59,7 +59,7 @@ public class BuildController : MonoBehaviour
             i = lastAnimator.GetComponent<IShowHideable>();
             if(i != null)
                 i.OnShow();
-			gunSaveAndRestore.Referesh(true);
+			gunSaveAndRestore.Refresh(true);
 			return;
 		}
 
@@ -67,12 +67,12 @@ public class BuildController : MonoBehaviour
 		// branch.
 		if(buildButtonTxt.text == "BACK")
 		{
-			gunSaveAndRestore.Referesh(true);
+			gunSaveAndRestore.Refresh(true);
 			if(isShowingExtraButton)
 			{
 				isShowingExtraButton = false;
-				if(lastExtraButon != null)
-					lastExtraButon.SetActive(false);
+				if(lastExtraButton != null)
+					lastExtraButton.SetActive(false);
 			}
 			buildAnimator.SetInteger("CanvasInt",3);
 			isBuilding = true;
@@ -142,8 +142,8 @@ public class BuildController : MonoBehaviour
 	/// </summary>
 	public void ShowExtraItemSeleced(Animator scrollViewAnimator)
 	{
-		if(lastExtraButon != null)
-		lastExtraButon.SetActive(false);
+		if(lastExtraButton != null)
+		lastExtraButton.SetActive(false);
 			scrollViewAnimator.SetInteger("ItemShow",1);
 			lastExtraAnimator = scrollViewAnimator;
 			isItemsExtraShowing = true;
@@ -162,11 +162,11 @@ public class BuildController : MonoBehaviour
 
 	public void ShowExtraButton(GameObject extraButton)
 	{
-		if(lastExtraButon != null)
-			lastExtraButon.SetActive(false);
+		if(lastExtraButton != null)
+			lastExtraButton.SetActive(false);
 
 		extraButton.SetActive(true);
 		isShowingExtraButton = true;
-		lastExtraButon = extraButton;
+		lastExtraButton = extraButton;
 	}
 }

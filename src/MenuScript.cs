@@ -17,11 +17,11 @@ public class MenuScript : MonoBehaviour
     /// </summary>
     public static MenuScript instance;
     private Shot shot;
-    private Reload relaod;
+    private Reload reload;
     private Repertir repertir;
     private FireRate firerate;
     
-    private RotateOk roatateok;
+    private RotateOk rotateOk;
 
     /// <summary>
     /// True while the options panel is open; Reload.Update skips all tap handling while it is set.
@@ -79,11 +79,11 @@ public class MenuScript : MonoBehaviour
         // otherwise this throws.
         shot = partsGm.GetComponent<Shot>();
 
-        // Revolvers and shotguns get no Reload reference, so relaod stays null and the toggle
+        // Revolvers and shotguns get no Reload reference, so reload stays null and the toggle
         // below skips it.
         if (shot.isRevolver != true && shot.isShotgun != true && GameObject.FindGameObjectWithTag("magazin") != null)
         {
-            relaod = partsGm.GetComponent<Reload>();
+            reload = partsGm.GetComponent<Reload>();
         }
 
         if (GameObject.FindGameObjectWithTag("slider") != null)
@@ -91,7 +91,7 @@ public class MenuScript : MonoBehaviour
             repertir = partsGm.GetComponent<Repertir>();
         }
 
-        roatateok = partsGm.GetComponent<RotateOk>();
+        rotateOk = partsGm.GetComponent<RotateOk>();
 
     }
 
@@ -123,9 +123,9 @@ public class MenuScript : MonoBehaviour
 
                 // The null check covers scenes where Start found no magazine tag or skipped Reload
                 // for the weapon type.
-                if(shot.isShotgun != true && relaod != null)
+                if(shot.isShotgun != true && reload != null)
                 {
-                    relaod.DisableTouch(false);
+                    reload.DisableTouch(false);
                 }
 
                 shot.DisableTouch(false);
@@ -135,9 +135,9 @@ public class MenuScript : MonoBehaviour
                 canvasAnimator.SetInteger("CanvasInt", 1);
                 isOn = true;
 
-                if (shot.isShotgun != true && relaod != null)
+                if (shot.isShotgun != true && reload != null)
                 {
-                    relaod.DisableTouch(true);
+                    reload.DisableTouch(true);
                 }
 
                 shot.DisableTouch(true);

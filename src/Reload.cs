@@ -57,7 +57,7 @@ public class Reload : MonoBehaviour {
     /// </summary>
     public float dodatnaRotacija = 1.5f;
     bool isTranslated;
-    private Animator reloadAnimatior;
+    private Animator reloadAnimator;
     Button fireButton;
     GameObject dugme;
 
@@ -93,7 +93,7 @@ public class Reload : MonoBehaviour {
 
         imePuske = SceneManager.GetActiveScene().name;
        rotateTo = Quaternion.identity;
-        reloadAnimatior = GameObject.Find("Reload Button").GetComponent<Animator>();
+        reloadAnimator = GameObject.Find("Reload Button").GetComponent<Animator>();
         UpEndRotation = Quaternion.identity;
         fireButton = GameObject.Find("Fire Button").GetComponent<Button>();
         pivotGm = GameObject.Find("pivot");
@@ -349,7 +349,7 @@ public class Reload : MonoBehaviour {
         shot.countt = shot.Count;
         UpEndRotation.eulerAngles = new Vector3(0, 0, 0);
         StartCoroutine(RotateObject(pivotGm.transform, pivotGm.transform.rotation, UpEndRotation, 0.2f));
-        reloadAnimatior.SetBool("ShowReloadButton", false);
+        reloadAnimator.SetBool("ShowReloadButton", false);
 
         if (shot.readyToFire)
         {

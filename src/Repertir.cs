@@ -60,7 +60,7 @@ public class Repertir : MonoBehaviour
     Quaternion ZeroRotation;
     Vector3 ZeroPosition;
     Vector3 TrzajPosition;
-    Animator reloadAnimatior;
+    Animator reloadAnimator;
     Button fireButton;
     [SerializeField]
     bool noUse;
@@ -80,7 +80,7 @@ public class Repertir : MonoBehaviour
     Quaternion StartRot;
     Quaternion EndRep;
     Quaternion OkRepEnd;
-    private bool isCoocedOnce;
+    private bool isCockedOnce;
     bool[] bullFired;
     private bool isAr15;
     [HideInInspector]
@@ -94,8 +94,8 @@ public class Repertir : MonoBehaviour
     Vector2 _secondPressPos;
     static float scrollDeltaX;
     private bool detectOnce=false;
-    AudioSource repPull, repRealease;
-    bool repPullBool = false, repRealeaseBool=true, repEndPlaySoundOnce, isTouching= true;
+    AudioSource repPull, repRelease;
+    bool repPullBool = false, repReleaseBool=true, repEndPlaySoundOnce, isTouching= true;
     Vector3 pointA;
     Vector3 pointB;
     Animator bureAnimator;
@@ -121,10 +121,10 @@ public class Repertir : MonoBehaviour
             triggerGm =GameObject.FindGameObjectWithTag("tr");
             fireButton = GameObject.Find("Fire Button").GetComponent<Button>();
             pivot = GameObject.Find(sceneName + " parts/pivot");
-            reloadAnimatior = GameObject.Find("Reload Button").GetComponent<Animator>();
+            reloadAnimator = GameObject.Find("Reload Button").GetComponent<Animator>();
             repPull = GameObject.Find("sounds/rep pull").GetComponent<AudioSource>();
             ejectShellSound = GameObject.Find("sounds/shell 1").GetComponent<AudioSource>();
-            repRealease = GameObject.Find("sounds/rep release").GetComponent<AudioSource>();
+            repRelease = GameObject.Find("sounds/rep release").GetComponent<AudioSource>();
             bullet = GameObject.FindGameObjectWithTag("bullet");
             ejectBullet = GameObject.FindGameObjectWithTag("eject bullet").GetComponent<ParticleSystem>();
             ejectShell = GameObject.FindGameObjectWithTag("eject shell").GetComponent<ParticleSystem>();
@@ -379,7 +379,7 @@ public class Repertir : MonoBehaviour
             clampedzOk = 0;
             shot.hammerPos = 0;
 
-            isCoocedOnce = false;
+            isCockedOnce = false;
         }
     }
 
@@ -438,7 +438,7 @@ public class Repertir : MonoBehaviour
             if (!repEndPlaySoundOnce)
             {
                 repEndPlaySoundOnce = true;
-                repRealeaseBool = false;
+                repReleaseBool = false;
                 repPull.Play();
 
                 if (!outMagazin)
@@ -494,7 +494,7 @@ public class Repertir : MonoBehaviour
                         {
                             if (!isShotgun)
                             {
-                                reloadAnimatior.SetBool("ShowReloadButton", true);
+                                reloadAnimator.SetBool("ShowReloadButton", true);
                             }
                             fireButton.interactable = false;
                         }
@@ -556,11 +556,11 @@ public class Repertir : MonoBehaviour
         // rest value.
         if (sliderGm.transform.localPosition.x == RepOffSetX)
         {
-            if (!repRealeaseBool)
+            if (!repReleaseBool)
             {
-                repRealeaseBool = true;
+                repReleaseBool = true;
                 repEndPlaySoundOnce = false;
-                repRealease.Play();
+                repRelease.Play();
 
                 if (!outMagazin)
                 {
@@ -582,7 +582,7 @@ public class Repertir : MonoBehaviour
 
     }
 
-    public void OnValueChangeed()
+    public void OnValueChanged()
     {
         if (!noUse && shot != null)
         {
@@ -644,7 +644,7 @@ public class Repertir : MonoBehaviour
         {
             if (!isShotgun)
             {
-                reloadAnimatior.SetBool("ShowReloadButton", true);
+                reloadAnimator.SetBool("ShowReloadButton", true);
                 fireButton.interactable = false;
             }
         }
@@ -670,7 +670,7 @@ public class Repertir : MonoBehaviour
             // Very short returns play no release sound, which avoids a click on tiny drags.
             if (time > 0.03f)
             {
-                repRealease.Play();
+                repRelease.Play();
             }
         }
         else
@@ -679,7 +679,7 @@ public class Repertir : MonoBehaviour
             {
                 if (time > 0.07f)
                 {
-                    repRealease.Play();
+                    repRelease.Play();
                 }
             }
         }
@@ -687,19 +687,19 @@ public class Repertir : MonoBehaviour
         if (!isShotgun)
         {
             repPullBool = false;
-            repRealeaseBool = true;
+            repReleaseBool = true;
             repEndPlaySoundOnce = false;
         }
         else
         {
             if (isShotgun)
             {
-                if (!repRealeaseBool)
+                if (!repReleaseBool)
                 {
                     repEndPlaySoundOnce = false;
-                    repRealease.Play();
+                    repRelease.Play();
 
-                    repRealeaseBool = true;
+                    repReleaseBool = true;
                     if (!outMagazin)
                     {
                         if (shot.countt != 0)
@@ -739,14 +739,14 @@ public class Repertir : MonoBehaviour
 
     public void CallRepertir() { StartCoroutine(BulletIn(bullet.transform, startPosB, EndPos, shot.delayedTime / 2)); }
 
-    public IEnumerator RotateObject(Transform thisTransform, Quaternion startRotz, Quaternion endzRotz, float time)
+    public IEnumerator RotateObject(Transform thisTransform, Quaternion startRotation, Quaternion endRotation, float time)
     {
         var i = 0.0f;
         float rate = 1.0f / time;
         while (i < 1.0f)
         {
             i += Time.deltaTime * rate;
-            thisTransform.localRotation = Quaternion.Lerp(startRotz, endzRotz, i);
+            thisTransform.localRotation = Quaternion.Lerp(startRotation, endRotation, i);
             yield return null;
         }
         lockedTouch = false;
@@ -875,7 +875,7 @@ public class Repertir : MonoBehaviour
             }
         }
 
-        repRealease.Play();
+        repRelease.Play();
         i = 0.0f;
         rate = 1.0f / time * 1.5f;
         while (i < 1.0f)
@@ -956,7 +956,7 @@ public class Repertir : MonoBehaviour
             if (shot.countt == 0)
             {
 
-                reloadAnimatior.SetBool("ShowReloadButton", true);
+                reloadAnimator.SetBool("ShowReloadButton", true);
             }
         }
        
@@ -971,7 +971,7 @@ public class Repertir : MonoBehaviour
 
         // The spent shell ejects halfway through the opening stroke to match the animation.
         yield return new WaitForSeconds(shot.delayedTime / 2);
-        repRealeaseBool = false;
+        repReleaseBool = false;
         repPull.Play();
         if (firstTimeRep && shot.countt != 0)
         {
@@ -1005,7 +1005,7 @@ public class Repertir : MonoBehaviour
             }
 
         }
-        repRealease.Play();
+        repRelease.Play();
         if (shot.countt != 0)
         {
             if (shot.modeOfFire != 1)

@@ -12,13 +12,13 @@ public class SaveAndRestore : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		Referesh(true);
+		Refresh(true);
 	}
 
 	/// <summary>
 	/// True puts the parts back to the last saved state; false saves the current state.
 	/// </summary>
-	public void Referesh(bool restore)
+	public void Refresh(bool restore)
 	{
 		foreach (GameObject part in parts)
 		{

@@ -117,9 +117,9 @@ public class Shot : MonoBehaviour
     static Slider
         sliderUI;
     Toggle
-        toogleAmmo,
-        toogleSmoke,
-        toogleVibrate;
+        toggleAmmo,
+        toggleSmoke,
+        toggleVibrate;
     [HideInInspector]
     public bool
         isOptions;
@@ -161,7 +161,7 @@ public class Shot : MonoBehaviour
     Matrix4x4
         defaultMatrix;
     Animator
-        reloadAnimatior;
+        reloadAnimator;
 
     Button
         fireButton;
@@ -206,10 +206,10 @@ public class Shot : MonoBehaviour
         rateOfFireGm,
         triggerGm;
     bool
-        isMovalable,
+        isMovable,
         isLockable;
     bool
-        isRegistedClickEvent;
+        isRegisteredClickEvent;
     Vector3
         mouseLastPos;
     int
@@ -275,9 +275,9 @@ public class Shot : MonoBehaviour
         }
 
         smokeParticle = GameObject.Find("smoke").GetComponent<ParticleSystem>();
-        toogleAmmo = GameObject.Find("Unlimited Toggle").GetComponent<Toggle>();
-        toogleSmoke = GameObject.Find("Smoke Toggle").GetComponent<Toggle>();
-        toogleVibrate = GameObject.Find("Vibration Toggle").GetComponent<Toggle>();
+        toggleAmmo = GameObject.Find("Unlimited Toggle").GetComponent<Toggle>();
+        toggleSmoke = GameObject.Find("Smoke Toggle").GetComponent<Toggle>();
+        toggleVibrate = GameObject.Find("Vibration Toggle").GetComponent<Toggle>();
         myMainCamera = Camera.main;
 
         if (GameObject.FindGameObjectWithTag("slider") != null)
@@ -289,34 +289,34 @@ public class Shot : MonoBehaviour
         // Restores the saved options. Unlimited ammo and vibration default to off, smoke to on.
         if (PlayerPrefs.GetInt("ammunition", 0) == 1)
         {
-            toogleAmmo.isOn = true;
+            toggleAmmo.isOn = true;
             ammo = true;
         }
         else
         {
-            toogleAmmo.isOn = false;
+            toggleAmmo.isOn = false;
             ammo = false;
         }
 
         if (PlayerPrefs.GetInt("fx fog smoke and other", 1) == 1)
         {
-            toogleSmoke.isOn = true;
+            toggleSmoke.isOn = true;
             smoke = true;
         }
         else
         {
-            toogleSmoke.isOn = false;
+            toggleSmoke.isOn = false;
             smoke = false;
         }
 
         if (PlayerPrefs.GetInt("vibrate", 0) == 1)
         {
-            toogleVibrate.isOn = true;
+            toggleVibrate.isOn = true;
             vibrate = true;
         }
         else
         {
-            toogleVibrate.isOn = false;
+            toggleVibrate.isOn = false;
             vibrate = false;
         }
 
@@ -325,7 +325,7 @@ public class Shot : MonoBehaviour
             sliderUI = GameObject.Find("Slider UI").GetComponent<Slider>();
             anim = GameObject.Find(sceneName + " parts").GetComponent<Animation>();
             defaultMatrix = Camera.main.projectionMatrix;
-            reloadAnimatior = GameObject.Find("Reload Button").GetComponent<Animator>();
+            reloadAnimator = GameObject.Find("Reload Button").GetComponent<Animator>();
             fireButton = GameObject.Find("Fire Button").GetComponent<Button>();
             zrno = GameObject.FindGameObjectWithTag("bullet head");
             // Shotguns get no zrnoMesh. Only TranslateRep uses it, and Shoot never starts that for
@@ -433,11 +433,11 @@ public class Shot : MonoBehaviour
 
             lastCount = 1;
             delayedTime = delayedTimeMain * sliderValue();
-            OnValueChangeed();
+            OnValueChanged();
             sliderUI.value = PlayerPrefs.GetFloat("slider", 0);
             // Called again so the restored saved speed reaches delays, pitches and animation
             // speed.
-            OnValueChangeed();
+            OnValueChanged();
             if (isAr15)
             {
                 ar15.coverAnimator = GameObject.Find("cover").GetComponent<Animator>();
@@ -589,7 +589,7 @@ public class Shot : MonoBehaviour
                     {
                         if (!isRevolver)
                         {
-                            reloadAnimatior.SetBool("ShowReloadButton", true);
+                            reloadAnimator.SetBool("ShowReloadButton", true);
                         }
                     }
                     if (counterAd >= adInt)
@@ -638,7 +638,7 @@ public class Shot : MonoBehaviour
     /// The slider value scales the fire speed, and it must be above zero because pitch and speed
     /// use its reciprocal. At 2: delay 0.3 s, pitch 0.5, animation speed 0.5, smoke speed 1.
     /// </summary>
-    void OnValueChangeed()
+    void OnValueChanged()
     {
         delayedTime = delayedTimeMain * sliderUI.value;
         fireSound.pitch = 1 / sliderUI.value;
@@ -646,11 +646,11 @@ public class Shot : MonoBehaviour
         smokeParticle.playbackSpeed = (1 / (sliderUI.value) * 2f);
         smokeParticle.playbackSpeed = (1 / (sliderUI.value) * 2f);
         anim[sceneName + " fire"].speed = 1 / sliderUI.value;
-        slider.OnValueChangeed();
+        slider.OnValueChanged();
     }
 
     // rotation rep defined as coroutine for repertir script, here for changing speed of animation from shot script.
-    IEnumerator TranslateRep(Transform repTransfrom, Vector3 startPos, Vector3 endPos, float time)
+    IEnumerator TranslateRep(Transform repTransform, Vector3 startPos, Vector3 endPos, float time)
     {
         float i = 0.0f;
         zrnoMesh.enabled = false;
@@ -663,7 +663,7 @@ public class Shot : MonoBehaviour
         while (i < 1.0f)
         {
             i += Time.deltaTime * rate;
-            repTransfrom.localPosition = Vector3.Lerp(startPos, endPos, i);
+            repTransform.localPosition = Vector3.Lerp(startPos, endPos, i);
             yield return null;
         }
 
@@ -709,7 +709,7 @@ public class Shot : MonoBehaviour
             while (i < 1.0f)
             {
                 i += Time.deltaTime * rate;
-                repTransfrom.localPosition = Vector3.Lerp(endPos, startPos, i);
+                repTransform.localPosition = Vector3.Lerp(endPos, startPos, i);
                 yield return null;
             }
             isOptions = false;
@@ -722,27 +722,27 @@ public class Shot : MonoBehaviour
     {
         // Saves the fire speed; Start reads it back.
         PlayerPrefs.SetFloat("slider", sliderUI.value);
-        OnValueChangeed();
+        OnValueChanged();
     }
 
     public void SetOptionAmmo()
     {
         // These options are saved as 1/0 and read back in Start.
-        ammo = toogleAmmo.isOn;
+        ammo = toggleAmmo.isOn;
         int unlimed = (ammo ? 1 : 0);
         PlayerPrefs.SetInt("ammunition", unlimed);
     }
 
     public void SetOptionSmoke()
     {
-        smoke = toogleSmoke.isOn;
+        smoke = toggleSmoke.isOn;
         int fog = (smoke ? 1 : 0);
         PlayerPrefs.SetInt("fx fog smoke and other", fog);
     }
 
     public void SetOptionVibrate()
     {
-        vibrate = toogleVibrate.isOn;
+        vibrate = toggleVibrate.isOn;
         int vibrat = (vibrate ? 1 : 0);
         PlayerPrefs.SetInt("vibrate", vibrat);
     }
@@ -1025,6 +1025,6 @@ public class Shot : MonoBehaviour
 
     public void HideReloadButtonAnimator()
     {
-        reloadAnimatior.SetBool("ShowReloadButton", false);
+        reloadAnimator.SetBool("ShowReloadButton", false);
     }
 }

@@ -10,7 +10,7 @@ public static class StateSaveManager
 		SaveAndRestore saveAndRestore = (SaveAndRestore)Object.FindObjectOfType(typeof(SaveAndRestore));
 		if (saveAndRestore != null)
 		{
-			saveAndRestore.Referesh(false);
+			saveAndRestore.Refresh(false);
 		}
 	}
 }
