@@ -53,12 +53,12 @@ public class BuildController : MonoBehaviour
 			lastExtraAnimator.SetInteger("ItemShow",2);
 			lastAnimator.SetInteger("ItemShow",1);
 			isItemsShowing = true;
-			var i = lastExtraAnimator.GetComponent<IShowHideable>();
-            if(i != null)
-                i.OnHide();
-            i = lastAnimator.GetComponent<IShowHideable>();
-            if(i != null)
-                i.OnShow();
+			var showHideable = lastExtraAnimator.GetComponent<IShowHideable>();
+            if(showHideable != null)
+                showHideable.OnHide();
+            showHideable = lastAnimator.GetComponent<IShowHideable>();
+            if(showHideable != null)
+                showHideable.OnShow();
 			gunSaveAndRestore.Refresh(true);
 			return;
 		}
@@ -80,9 +80,9 @@ public class BuildController : MonoBehaviour
 			isItemsShowing = false;
 			if(lastAnimator != null)
 			{
-				var i = lastAnimator.GetComponent<IShowHideable>();
-	            if(i != null)
-	                i.OnHide();
+				var showHideable = lastAnimator.GetComponent<IShowHideable>();
+	            if(showHideable != null)
+	                showHideable.OnHide();
 				lastAnimator.SetInteger("ItemShow", 2);
 			}
 			return;
@@ -114,9 +114,9 @@ public class BuildController : MonoBehaviour
 	/// </summary>
 	public void ShowItemSelected(Animator scrollViewAnimator)
 	{
-		var i = scrollViewAnimator.GetComponent<IShowHideable>();
-            if(i != null)
-                i.OnShow();
+		var showHideable = scrollViewAnimator.GetComponent<IShowHideable>();
+            if(showHideable != null)
+                showHideable.OnShow();
 		if(this.isItemsShowing == true)
 		{
 			ShowHideBuild();
@@ -148,15 +148,15 @@ public class BuildController : MonoBehaviour
 			lastExtraAnimator = scrollViewAnimator;
 			isItemsExtraShowing = true;
 			isItemsShowing = false;
-			var i = scrollViewAnimator.GetComponent<IShowHideable>();
-            if(i != null)
-                i.OnShow();
+			var showHideable = scrollViewAnimator.GetComponent<IShowHideable>();
+            if(showHideable != null)
+                showHideable.OnShow();
 			if(lastAnimator != null)
 			{
 				lastAnimator.SetInteger("ItemShow",2);
-				 i = lastAnimator.GetComponent<IShowHideable>();
-	            if(i != null)
-	                i.OnHide();
+				 showHideable = lastAnimator.GetComponent<IShowHideable>();
+	            if(showHideable != null)
+	                showHideable.OnHide();
 			}
 	}
 

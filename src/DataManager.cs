@@ -96,9 +96,9 @@ public class DataManager : MonoBehaviour
             }
         }
 
-        foreach (var item in keyStringsForFileDict.Keys)
+        foreach (var filePath in keyStringsForFileDict.Keys)
         {
-            var keyValueArray = keyStringsForFileDict[item];
+            var keyValueArray = keyStringsForFileDict[filePath];
             for (int i = 0; i < keyValueArray.Count; i++)
             {
 				KeyValue keyValue = JsonUtility.FromJson<KeyValue>(keyValueArray[i]);
@@ -111,7 +111,7 @@ public class DataManager : MonoBehaviour
 				
                 if (!keyValueDict.ContainsKey(keyValue.key))
                 {
-                    keyValueDict.Add(keyValue.key, new KeyValueWithDetails(i, item, keyValue));
+                    keyValueDict.Add(keyValue.key, new KeyValueWithDetails(i, filePath, keyValue));
                 }
             }
         }
@@ -159,9 +159,9 @@ public class DataManager : MonoBehaviour
         list.RemoveAt(keyValue.lineNo);
         for (int i = keyValue.lineNo; i < list.Count; i++)
         {
-            var _key = JsonUtility.FromJson<KeyValue>(list[i]);
-            if (_key != null)
-                dict[_key.key].lineNo--;
+            var lineKeyValue = JsonUtility.FromJson<KeyValue>(list[i]);
+            if (lineKeyValue != null)
+                dict[lineKeyValue.key].lineNo--;
         }
         lock ( lockObj )
         {

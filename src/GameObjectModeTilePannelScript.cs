@@ -155,10 +155,10 @@ public class GameObjectModeTilePannelScript : ScrollTilePanelWithStepScroller<Gu
 		foreach (GameObject go in item.extraButtonGos)
 		{	
 			go.SetActive(true);
-			var s = go.GetComponentsInChildren<Button>();
-			for (int i = 0; i < s.Length; i++)
+			var buttons = go.GetComponentsInChildren<Button>();
+			for (int i = 0; i < buttons.Length; i++)
 			{
-				s[i].interactable = enabled;
+				buttons[i].interactable = enabled;
 			}
 		}
 	}

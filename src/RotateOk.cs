@@ -133,14 +133,14 @@ public class RotateOk : MonoBehaviour
         rotateFrom.eulerAngles = new Vector3(0, 0, 0);
     }
 
-    IEnumerator okTranslate(Transform bullettransform, Vector3 startPos, Vector3 endPos, float time)
+    IEnumerator okTranslate(Transform thisTransform, Vector3 startPos, Vector3 endPos, float time)
     {
         var i = 0.0f;
         float rate = 1.0f / time;
         while (i < 1.0f)
         {
             i += Time.deltaTime * rate * 1; // speed of movement
-            bullettransform.gameObject.transform.localPosition = Vector3.Lerp(startPos, endPos, i); // for Lerp use: select start and end positions + time
+            thisTransform.localPosition = Vector3.Lerp(startPos, endPos, i); // for Lerp use: select start and end positions + time
             yield return null; // wait for next frame
         }
         lockedTouch = false;

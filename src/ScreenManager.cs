@@ -14,14 +14,11 @@ public class ScreenManager : MonoBehaviour
 
 
 
-    /// <summary>
-    /// Despite the name, the parameter is a build index.
-    /// </summary>
-    public IEnumerator LoadSceneAsync(int sceneName)
+    public IEnumerator LoadSceneAsync(int sceneIndex)
     {
         yield return Application.LoadLevelAsync("LoadingScreen"); //LoadingScene
 
-        AsyncOperation async = Application.LoadLevelAsync(sceneName);
+        AsyncOperation async = Application.LoadLevelAsync(sceneIndex);
         // The target loads in the background but waits to activate until the loading screen has
         // been shown for at least m_minDuration.
         async.allowSceneActivation = false;

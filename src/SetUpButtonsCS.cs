@@ -77,8 +77,8 @@ public class SetUpButtonsCS : MonoBehaviour
         }
         else if (shot != null && (!shot.isRevolver) && (GameObject.Find("shotgun ammo") != null))
         {
-            ShotgunAmmo s = GameObject.Find("shotgun ammo").GetComponent<ShotgunAmmo>();
-            buttonReload.onClick.AddListener(s.TestAnimClone);
+            ShotgunAmmo shotgunAmmo = GameObject.Find("shotgun ammo").GetComponent<ShotgunAmmo>();
+            buttonReload.onClick.AddListener(shotgunAmmo.TestAnimClone);
         }
 
         if (cameraZoom != null)

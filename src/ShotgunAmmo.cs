@@ -80,14 +80,11 @@ public class ShotgunAmmo : MonoBehaviour
                     }
                     delay = false;
                     shot.countt += 1;
-                    Transform tt;
-                    Animation ShotgunAmmoAnimationClone;
-                    tt = Instantiate(shellPrefab, point.position, point.rotation) as Transform;
-                    ShotgunAmmoAnimationClone = tt.GetComponent<Animation>();
-                    ShotgunAmmoAnimationClone.Play("shotgun ammo in");
+                    Transform shell = Instantiate(shellPrefab, point.position, point.rotation) as Transform;
+                    shell.GetComponent<Animation>().Play("shotgun ammo in");
 
                     // The animated clone is removed after 4.03 s.
-                    Destroy(tt.gameObject, 4.03f);
+                    Destroy(shell.gameObject, 4.03f);
                     StartCoroutine(myWait());
                     shellInSound.PlayDelayed(waitForSoundToPlay);
                     // When full, the reload button animator is told to hide it.
