@@ -190,9 +190,7 @@ public class AdsManager : MonoBehaviour
 
 	public bool CheckIfAdIsLoaded()
 	{
-		if(instance.rewardedVideo.isAdLoaded())
-			return true;
-		return false;
+		return instance.rewardedVideo.isAdLoaded();
 	}
 
     

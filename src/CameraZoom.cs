@@ -46,7 +46,7 @@ public class CameraZoom : MonoBehaviour {
 	}
 
 	void Start() {
-		text = GameObject.Find ("Zoom Button").gameObject.GetComponentInChildren<Text>();
+		text = GameObject.Find ("Zoom Button").GetComponentInChildren<Text>();
 
 		disableM = false;
 		// Example: normal size 5 with zoomValue 1.5 gives a zoomed size of 3.5.

@@ -19,7 +19,7 @@ public class ConfirmationPopUp : MonoBehaviour, IInitUI<ConfirmationPopUp.PopUpD
 	/// <summary>
 	/// The clicked argument is not used; button results go through t.OnResult.
 	/// </summary>
-	public void Init(PopUpDetails t,System.Action clicked = null) 
+	public void Init(PopUpDetails t,Action clicked = null) 
 	{
 		tile = t;
 		messageTxt.text = t.message;

@@ -58,7 +58,7 @@ public class FireRate : MonoBehaviour {
 			rotateTo = Quaternion.Euler (new Vector3(0,0,pos1));
 			rateOfFireGm.transform.localRotation = rotateTo;
 		}
-		 fireModeText= (GameObject.Find ("Fire Mode Button").GetComponentInChildren<Text>());
+		 fireModeText= GameObject.Find ("Fire Mode Button").GetComponentInChildren<Text>();
 	}
 
 	void Update () {

@@ -16,6 +16,6 @@ public class LoadingSceneManager : Singleton<LoadingSceneManager>
     public static void UnloadLoadingScene()
     {
         // Relies on the base class having set instance; if it has not, this throws.
-        Destroy(Singleton<LoadingSceneManager>.instance.gameObject);
+        Destroy(instance.gameObject);
     }
 }

@@ -13,6 +13,6 @@ public static class PrefManager
 
     public static bool IsLocked(string itemUniqueID)
     {
-        return DataManager.GetInt(LOCKED_PREFIX + itemUniqueID, 0) == 0 ? true : false;
+        return DataManager.GetInt(LOCKED_PREFIX + itemUniqueID, 0) == 0;
     }
 }

@@ -302,11 +302,7 @@ public class Repertir : MonoBehaviour
 
         Vector3 newMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         float x = newMousePos.x - mouseLastPos.x;
-        float y = newMousePos.y - mouseLastPos.y;
         float clampx = Mathf.Clamp((sliderGm.transform.localPosition.x + x), moveMinAndMaxLimit.x, moveMinAndMaxLimit.y);
-        
-        // clampy is never applied; only x moves the slider.
-        float clampy = Mathf.Clamp(sliderGm.transform.localPosition.y + y, -HammerRotation, 0);
 
         mouseLastPos = newMousePos;
 
@@ -936,7 +932,7 @@ public class Repertir : MonoBehaviour
     public float repRotation()
     {
         // Returns the quaternion z component, not an angle in degrees.
-        return sliderGm.gameObject.transform.rotation.z;
+        return sliderGm.transform.rotation.z;
     }
     /// <summary>
     /// Each press alternates open and close; isPumped tracks which half of the stroke comes next.

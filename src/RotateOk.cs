@@ -77,11 +77,11 @@ public class RotateOk : MonoBehaviour
                 {
                     if (isRotateType)
                     {
-                        StartCoroutine(RotateObject(triggerGm.transform, triggerGm.gameObject.transform.localRotation, rotateTo, 0.07f));
+                        StartCoroutine(RotateObject(triggerGm.transform, triggerGm.transform.localRotation, rotateTo, 0.07f));
 
                         if (hasSecondTrigger)
                         {
-                            StartCoroutine(RotateObject(secondTrigger.transform, secondTrigger.gameObject.transform.localRotation, rotateToSecTr, 0.07f));
+                            StartCoroutine(RotateObject(secondTrigger.transform, secondTrigger.transform.localRotation, rotateToSecTr, 0.07f));
                         }
                     }
                     else { StartCoroutine(okTranslate(triggerGm.transform, EndPos, startPos, 0.05f)); }

@@ -355,7 +355,7 @@ public class Shot : MonoBehaviour
 
             // Keeps the flash transform so NormalSmokePositionCor can move the smoke back after a
             // Silencer has moved it.
-            smokeNormalPosition = (flashParticle.transform);
+            smokeNormalPosition = flashParticle.transform;
 
 
             if (!isShotgun && !isRevolver && GameObject.Find("mag") != null)
@@ -644,7 +644,6 @@ public class Shot : MonoBehaviour
         fireSound.pitch = 1 / sliderUI.value;
         fireSoundSuppressed.pitch = 1 / sliderUI.value;
         smokeParticle.playbackSpeed = (1 / (sliderUI.value) * 2f);
-        smokeParticle.playbackSpeed = (1 / (sliderUI.value) * 2f);
         anim[sceneName + " fire"].speed = 1 / sliderUI.value;
         slider.OnValueChanged();
     }
@@ -729,22 +728,19 @@ public class Shot : MonoBehaviour
     {
         // These options are saved as 1/0 and read back in Start.
         ammo = toggleAmmo.isOn;
-        int unlimed = (ammo ? 1 : 0);
-        PlayerPrefs.SetInt("ammunition", unlimed);
+        PlayerPrefs.SetInt("ammunition", ammo ? 1 : 0);
     }
 
     public void SetOptionSmoke()
     {
         smoke = toggleSmoke.isOn;
-        int fog = (smoke ? 1 : 0);
-        PlayerPrefs.SetInt("fx fog smoke and other", fog);
+        PlayerPrefs.SetInt("fx fog smoke and other", smoke ? 1 : 0);
     }
 
     public void SetOptionVibrate()
     {
         vibrate = toggleVibrate.isOn;
-        int vibrat = (vibrate ? 1 : 0);
-        PlayerPrefs.SetInt("vibrate", vibrat);
+        PlayerPrefs.SetInt("vibrate", vibrate ? 1 : 0);
     }
 
     public void SetOptionShake()
